@@ -145,7 +145,7 @@ public partial class GameMain : MonoBehaviour {
 		// A new game builds a random field and tray; otherwise the saved lines are parsed back
 		// through EditTXTFile(3).
 		if(!Menu.continueGame){
-			// Blocks drags until AnimationMoveBlock or SlowPositing clear it, so no piece can be
+			// Blocks drags until TurnBlocks clears it after the first scan, so no piece can be
 			// picked up while the field is still being built.
 			dontPush = true;
 			StartCoroutine(CreateField());

@@ -995,9 +995,9 @@ public class HowTo : MonoBehaviour {
 						StartCoroutine(AnimationMoveBlock(6, 1));
 					}
 
-					// Steps 8 and 11 show no balloon here, and step 19 and up are driven by the
+					// Step 11 shows no balloon here, and step 19 and up are driven by the
 					// drop and WaitAndGo; only step 21 leaves the scene.
-					if(gStep != 8 && gStep != 11 && gStep < 19) {
+					if(gStep != 11 && gStep < 19) {
 						StartCoroutine(ShowBalloon(gStep));
 					}else if(gStep == 21) {
 						StartCoroutine(ExitFromHowTo());
@@ -1016,7 +1016,7 @@ public class HowTo : MonoBehaviour {
 					StartCoroutine(AnimationMoveBlock(6, 1));
 				}
 				
-				if(gStep != 8 && gStep != 11 && gStep < 19) {
+				if(gStep != 11 && gStep < 19) {
 					StartCoroutine(ShowBalloon(gStep));
 				}else if(gStep == 21) {
 					StartCoroutine(ExitFromHowTo());
@@ -1602,7 +1602,10 @@ public class HowTo : MonoBehaviour {
 			_balloonExSpriteAnimation.SetFrame("HowTo", 9);
 			StartCoroutine(AlphaInfoText(true));
 			break;
-		default: break;
+		// Steps 8 and 10 keep the balloon they have and wait for the next tap.
+		default:
+			StartCoroutine(AlphaInfoText(true));
+			break;
 		}
 	}
 
