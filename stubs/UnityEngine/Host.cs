@@ -45,6 +45,7 @@ namespace UnityEngine
 			foreach (GameObject gameObject in objects.ToArray()) Object.Destroy(gameObject);
 			coroutines.Clear();
 			later.Clear();
+			pendingScene = null;
 			sceneName = name;
 			scenes[name]();
 		}

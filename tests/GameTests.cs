@@ -1,0 +1,138 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GameTests
+{
+	[Fact]
+	public void NewGameBuildsFortyBlocksAndUnlocksDraggingOnceBuilt()
+	{
+		Play.Menu();
+		Menu.thisFistGame = true;
+		Player.Tap(5.53f, -3);
+		Host.Run(1.2f);
+		Assert.Equal("Game", Host.sceneName);
+		Assert.Equal(40, Play.Filled());
+		Assert.All(GameMain.block.Cast<BlockClass>().Where(b => b.BlockGetColor() != 0), b => Assert.InRange(b.BlockGetDirection(), 1, 4));
+		Assert.All(GameMain.newBlock.Cast<BlockClass>(), b => Assert.InRange(b.BlockGetColor(), 1, 6));
+		// While the field is built a press on a piece is refused, once built it picks the piece up.
+		Host.MouseDown(Camera.main.WorldToScreenPoint(Play.Slot(0)));
+		Host.MouseMove(Camera.main.WorldToScreenPoint(new Vector3(5.5f, -20)));
+		Host.Run(0.5f);
+		Host.MouseUp(Camera.main.WorldToScreenPoint(new Vector3(5.5f, -20)));
+		Assert.Equal(Play.Slot(0), GameObject.Find("0").transform.position);
+		Host.Run(2);
+		Host.MouseDown(Camera.main.WorldToScreenPoint(Play.Slot(0)));
+		Host.MouseMove(Camera.main.WorldToScreenPoint(new Vector3(5.5f, -20)));
+		Host.Run(0.5f);
+		Assert.NotEqual(Play.Slot(0), GameObject.Find("0").transform.position);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ADroppedPieceFillsFourFreeCellsAndTheTrayMovesOn()
+	{
+		Play.NewGame();
+		Play.Clear(0, 3, 0, 3);
+		Setup.Piece(1, 1, 2, 3, 4);
+		int[] slot0 = Enumerable.Range(0, 4).Select(i => GameMain.newBlock[i, 0].BlockGetColor()).ToArray();
+		int[] slot5 = Enumerable.Range(0, 4).Select(i => GameMain.newBlock[i, 5].BlockGetColor()).ToArray();
+		Play.Drop(1, 1, 1);
+		Assert.Equal(new[] { 1, 3, 2, 4 }, new[] { GameMain.block[1, 1], GameMain.block[1, 2], GameMain.block[2, 1], GameMain.block[2, 2] }.Select(b => b.BlockGetColor()));
+		Assert.Equal(new Vector3(1, -1, 0), GameMain.block[1, 1].BlockGetObject().transform.position);
+		Assert.Equal(slot0, Enumerable.Range(0, 4).Select(i => GameMain.newBlock[i, 1].BlockGetColor()));
+		Assert.Equal(slot5, Enumerable.Range(0, 4).Select(i => GameMain.newBlock[i, 0].BlockGetColor()));
+		Assert.Equal(Play.Slot(1), GameObject.Find("1").transform.position);
+
+		// Over a filled spot the piece slides back and the field stays.
+		Play.Drop(2, 0, 0);
+		Assert.Equal(0, GameMain.block[0, 0].BlockGetColor());
+		Assert.Equal(Play.Slot(2), GameObject.Find("2").transform.position);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AGroupOfThreeClearsAndScores()
+	{
+		GameMain game = Play.NewGame();
+		Play.Clear(4, 7, 2, 7);
+		Play.SetCell(5, 3, 1);
+		Play.SetCell(5, 4, 1);
+		Setup.Piece(0, 1, 2, 3, 4);
+		int score = GameMain.mainScore, total = Menu.allScoreGameCenter;
+		Play.Drop(0, 5, 5);
+		Assert.Equal(score + game.CalculateScore(3, 1), GameMain.mainScore);
+		Assert.Equal(total + 5, Menu.allScoreGameCenter);
+		Assert.Equal(0, GameMain.block[5, 4].BlockGetColor());
+		Assert.Equal(3, GameMain.block[5, 6].BlockGetColor());
+		Assert.Equal(string.Empty + GameMain.mainScore, game.scoreText.text);
+		Assert.False(GameMain.block[5, 4].BlockGetObject());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheTrashReplacesAPieceThreeTimesAGame()
+	{
+		Play.NewGame();
+		for (int n = 1; n <= 4; n++)
+		{
+			int[] slot5 = Enumerable.Range(0, 4).Select(i => GameMain.newBlock[i, 5].BlockGetColor()).ToArray();
+			Player.Drag(Play.Slot(0).x, Play.Slot(0).y, 10.2f, -16);
+			Host.Run(2);
+			Assert.Equal(System.Math.Min(n, 3), GameMain.trashCounter);
+			if (n <= 3) Assert.Equal(slot5, Enumerable.Range(0, 4).Select(i => GameMain.newBlock[i, 0].BlockGetColor()));
+		}
+		Assert.Equal(3, GameObject.Find("Trash").GetComponent<exSpriteAnimation>().frame);
+		Assert.Equal(Play.Slot(0), GameObject.Find("0").transform.position);
+		Assert.Equal(3, Host.log.Count(l => l.StartsWith("GA event") && l.Contains("use_basket")));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheAxeClearsCellsWhenBoughtAndOpensTheShopWhenNot()
+	{
+		Play.NewGame();
+		Player.Tap(4.6f, -16);
+		Host.Run(1);
+		Assert.True(Play.OnScreen("ShopPanel"));
+		Assert.True(Play.Logged("GA view store_page"));
+		Setup.Tap(5.53f, -8);
+		Assert.False(Play.OnScreen("ShopPanel"));
+
+		Menu.axeCounter = 1;
+		Play.Clear(2, 5, 2, 5);
+		Play.SetCell(3, 3, 1);
+		Play.SetCell(4, 4, 2);
+		Player.Drag(4.6f, -16, 3.5f, -4.8f);
+		Host.Run(2);
+		Assert.Equal(0, GameMain.block[3, 3].BlockGetColor());
+		Assert.Equal(0, GameMain.block[4, 4].BlockGetColor());
+		Assert.Equal(0, Menu.axeCounter);
+		Assert.Equal("0", Play.Game.axeCounterGame.text);
+		Assert.Equal(Play.Slot(6), GameObject.Find("6").transform.position);
+		Assert.True(Play.Logged("use_axes"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void UndoTakesBackTheLastDropOnce()
+	{
+		Play.NewGame();
+		Play.Clear(4, 7, 2, 7);
+		Play.SetCell(5, 3, 1);
+		Play.SetCell(5, 4, 1);
+		Setup.Piece(0, 1, 2, 3, 4);
+		int[] tray = GameMain.newBlock.Cast<BlockClass>().Select(b => b.BlockGetColor()).ToArray();
+		int score = GameMain.mainScore;
+		Play.Drop(0, 5, 5);
+		Assert.True(GameObject.Find("UndoButton").GetComponent<Button>().enabled);
+		Setup.Tap(10.5f, 1.8f, 2);
+		Assert.Equal(score, GameMain.mainScore);
+		Assert.Equal(tray, GameMain.newBlock.Cast<BlockClass>().Select(b => b.BlockGetColor()));
+		Assert.Equal(new[] { 1, 1, 0, 0 }, new[] { GameMain.block[5, 3], GameMain.block[5, 4], GameMain.block[5, 5], GameMain.block[6, 6] }.Select(b => b.BlockGetColor()));
+		Assert.True(GameMain.block[5, 3].BlockGetObject());
+		Assert.False(GameObject.Find("UndoButton").GetComponent<Button>().enabled);
+		Assert.Equal(20, GameObject.Find("UndoButton").GetComponent<exSpriteAnimation>().frame);
+		Play.NoErrors();
+	}
+}

@@ -1,0 +1,105 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	[Fact]
+	public void StartMakesAndLoadsTheSaveAndTheCoverFadesAway()
+	{
+		Play.Menu();
+		Assert.Equal("Menu", Host.sceneName);
+		Assert.True(File.Exists(Path.Combine(Play.Folder, "save2.dat")));
+		Assert.True(Menu.soundGame);
+		Assert.False(Menu.thisFistGame);
+		Assert.Equal(0, Menu.axeCounter);
+		Assert.Equal(-9, GameObject.Find("Cover").transform.position.z);
+		Host.Run(1.2f);
+		Assert.Equal(1000, GameObject.Find("Cover").transform.position.x);
+		Play.NoErrors();
+
+		// The iPhone resets the values instead of reading a save.
+		Menu.soundGame = false;
+		Play.Menu("ios");
+		Assert.True(Menu.soundGame);
+		Assert.False(File.Exists(Path.Combine(Play.Folder, "save1.dat")));
+	}
+
+	[Fact]
+	public void FirstStartRunsTheTutorialAndThenTheGame()
+	{
+		Play.Menu();
+		Player.Tap(5.53f, -3);
+		Host.Run(1.1f);
+		Assert.Equal("HowTo", Host.sceneName);
+		Assert.Equal(2, Menu.resumeFromHelp);
+		Host.KeyDown(KeyCode.Escape);
+		Host.Run(3.1f);
+		Assert.Equal("Game", Host.sceneName);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void LaterStartsGoToTheGameOrToTheSubMenu()
+	{
+		Play.Menu();
+		Menu.thisFistGame = true;
+		Player.Tap(5.53f, -3);
+		Host.Run(1.1f);
+		Assert.Equal("Game", Host.sceneName);
+
+		Play.Menu();
+		Menu.thisFistGame = Menu.continueGame = true;
+		Player.Tap(5.53f, -3);
+		Host.Run(1);
+		Assert.True(Play.OnScreen("GamePanel"));
+		Player.Tap(5.53f, -8);
+		Host.Run(1);
+		Assert.False(Play.OnScreen("GamePanel"));
+		Assert.Equal("Menu", Host.sceneName);
+		Player.Tap(5.53f, -3);
+		Host.Run(1);
+		Player.Tap(5.53f, -6);
+		Host.Run(1.1f);
+		Assert.Equal("Game", Host.sceneName);
+		Assert.False(Menu.continueGame);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void HowToPlayRunsTheTutorialAndReturnsToTheMenu()
+	{
+		Play.Menu();
+		Player.Tap(5.53f, -5);
+		Host.Run(1.1f);
+		Assert.Equal("HowTo", Host.sceneName);
+		Assert.Equal(1, Menu.resumeFromHelp);
+		Assert.True(Menu.thisFistGame);
+		Host.KeyDown(KeyCode.Escape);
+		Host.Run(3.1f);
+		Assert.Equal("Menu", Host.sceneName);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void SettingsAndTheOtherPanelOpenAndClose()
+	{
+		Play.Menu();
+		Player.Tap(5.53f, -9);
+		Host.Run(1);
+		Assert.True(Play.OnScreen("SettingsPanel"));
+		Assert.Equal(0.27f, GameObject.Find("MenuBackground").GetComponent<exSprite>().color.r, 2);
+		Player.Tap(5.53f, -8);
+		Host.Run(1);
+		Assert.False(Play.OnScreen("SettingsPanel"));
+		Assert.Equal(1, GameObject.Find("MenuBackground").GetComponent<exSprite>().color.r);
+		Player.Tap(5.53f, -7);
+		Host.Run(1);
+		Assert.True(Play.OnScreen("OtherPanel"));
+		Player.Tap(5.53f, -8);
+		Host.Run(1);
+		Assert.False(Play.OnScreen("OtherPanel"));
+		Assert.Equal(4, GameObject.Find("SoundManager").GetComponent<AudioSource>().played.Count);
+		Play.NoErrors();
+	}
+}
