@@ -136,3 +136,151 @@ public class GameTests
 		Play.NoErrors();
 	}
 }
+
+public class GamePanelTests
+{
+	[Fact]
+	public void PauseShowsTheBestScoreResumesTogglesSoundAndVisitsTheTutorial()
+	{
+		Play.NewGame();
+		Menu.bestScore = 77;
+		Setup.Tap(0.5f, 1.8f);
+		Assert.True(Play.OnScreen("PausePanel"));
+		Assert.Equal("77", Play.Game.bestScore.text);
+		Setup.Tap(5.53f, -11);
+		Assert.False(Menu.soundGame);
+		Assert.True(GameObject.Find("SoundManager").GetComponent<AudioSource>().mute);
+		Setup.Tap(5.53f, -11);
+		Assert.True(Menu.soundGame);
+		Setup.Tap(5.53f, -4.5f);
+		Assert.False(Play.OnScreen("PausePanel"));
+		Host.KeyDown(KeyCode.Escape);
+		Host.Run(1);
+		Assert.True(Play.OnScreen("PausePanel"));
+		Host.KeyDown(KeyCode.Escape);
+		Host.Run(1);
+		Assert.False(Play.OnScreen("PausePanel"));
+
+		// How to play, and back into the same game.
+		string[] board = GameMain.block.Cast<BlockClass>().Select(b => b.BlockGetColor() + "/" + b.BlockGetDirection()).ToArray();
+		Setup.Tap(0.5f, 1.8f);
+		Setup.Tap(5.53f, -9, 1.1f);
+		Assert.Equal("HowTo", Host.sceneName);
+		Host.KeyDown(KeyCode.Escape);
+		Host.Run(3.5f);
+		Assert.Equal("Game", Host.sceneName);
+		Assert.Equal(board, GameMain.block.Cast<BlockClass>().Select(b => b.BlockGetColor() + "/" + b.BlockGetDirection()));
+
+		// New game: another field.
+		Setup.Tap(0.5f, 1.8f);
+		Setup.Tap(5.53f, -7.5f, 1.2f);
+		Assert.Equal("Game", Host.sceneName);
+		Assert.Equal(40, Play.Filled());
+		Play.NoErrors();
+	}
+
+	// Leaves one free spot, drops a piece on it that makes no group: the field is full.
+	static void EndGame()
+	{
+		Play.NewGame();
+		Setup.FullField(0, 0);
+		Setup.Piece(0, 1, 4, 2, 1);
+		GameMain.mainScore = 40;
+		Play.Drop(0, 0, 0);
+		Host.Run(5);
+	}
+
+	[Fact]
+	public void AFullFieldEndsTheGameWithTheResultPanel()
+	{
+		Menu.bestScore = 0;
+		EndGame();
+		Assert.True(Play.OnScreen("ResultPanel"));
+		Assert.Equal("40", Play.Game.resultScore.text);
+		Assert.Equal(1, Play.Game.resultScore.topColor.r);
+		Assert.Equal(0, Play.Game.resultScore.topColor.g);
+		Assert.True(Play.Logged("Screenshot iArrowsSocial.png"));
+		Assert.Equal("False", Setup.SavedLines()[1]);
+		Assert.Equal(40, Menu.bestScore);
+		Setup.Tap(5.53f, -6, 1.2f);
+		Assert.Equal("Game", Host.sceneName);
+		Assert.Equal(40, Play.Filled());
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void HardwareKeysShopAndGameOverAreLogged()
+	{
+		EndGame();
+		Host.KeyDown(KeyCode.Home);
+		Host.KeyDown(KeyCode.Menu);
+		Host.KeyDown(KeyCode.Escape);
+		Host.Run(1.1f);
+		Assert.Equal("Menu", Host.sceneName);
+		Assert.True(Play.Logged("GA view game_over"));
+		foreach (string key in new[] { "home", "menu", "back" })
+		{
+			Assert.True(Play.Logged("GA event hardware / press_button / " + key));
+			Assert.True(Play.Logged("Flurry event hardware press_button=" + key));
+		}
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void LeavingOrQuittingSavesTheGameAndContinueRebuildsIt()
+	{
+		Play.NewGame();
+		Play.Clear(0, 3, 0, 3);
+		Play.Drop(1, 1, 1);
+		Player.Drag(Play.Slot(0).x, Play.Slot(0).y, 10.2f, -16);
+		Host.Run(2);
+		GameMain.mainScore = 25;
+		string[] board = GameMain.block.Cast<BlockClass>().Select(b => b.BlockGetColor() + "/" + b.BlockGetDirection()).ToArray();
+		int[] tray = GameMain.newBlock.Cast<BlockClass>().Select(b => b.BlockGetColor() * 10 + b.BlockGetDirection()).ToArray();
+
+		// To the Menu from the pause panel, then Continue.
+		Setup.Tap(0.5f, 1.8f);
+		Setup.Tap(5.53f, -6, 1.1f);
+		Assert.Equal("Menu", Host.sceneName);
+		Setup.Tap(5.53f, -3);
+		Setup.Tap(5.53f, -4, 1.2f);
+		Assert.Equal("Game", Host.sceneName);
+		Assert.Equal(board, GameMain.block.Cast<BlockClass>().Select(b => b.BlockGetColor() + "/" + b.BlockGetDirection()));
+		Assert.Equal(tray, GameMain.newBlock.Cast<BlockClass>().Select(b => b.BlockGetColor() * 10 + b.BlockGetDirection()));
+		Assert.Equal("25", Play.Game.scoreText.text);
+
+		// Quitting, then a new start of the program.
+		Host.SendToAll("OnApplicationQuit");
+		GameMain.mainScore = GameMain.trashCounter = 0;
+		Play.Menu(keepSave: true);
+		Setup.Tap(5.53f, -3);
+		Setup.Tap(5.53f, -4, 1.2f);
+		Assert.Equal(board, GameMain.block.Cast<BlockClass>().Select(b => b.BlockGetColor() + "/" + b.BlockGetDirection()));
+		Assert.Equal(tray, GameMain.newBlock.Cast<BlockClass>().Select(b => b.BlockGetColor() * 10 + b.BlockGetDirection()));
+		Assert.Equal(25, GameMain.mainScore);
+		Assert.Equal(1, GameMain.trashCounter);
+		Assert.Equal(1, GameObject.Find("Trash").GetComponent<exSpriteAnimation>().frame);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void BestScoreIsKeptAndReportedToGameCenterOnOSX()
+	{
+		Play.Menu("osx");
+		Menu.thisFistGame = true;
+		Menu.bestScore = 10;
+		Player.Tap(5.53f, -3);
+		Host.Run(2);
+		GameMain.mainScore = 120;
+		Menu.allScoreGameCenter = 300;
+		Host.SendToAll("OnApplicationPause");
+		Assert.Equal(120, Menu.bestScore);
+		Assert.True(Play.Logged("Game Center score 300 to allScore"));
+		Assert.True(Play.Logged("Game Center score 120 to topScore"));
+
+		Menu.bestScore = 0;
+		Play.Menu("osx", keepSave: true);
+		Assert.Equal(120, Menu.bestScore);
+		Play.NoErrors();
+	}
+}
