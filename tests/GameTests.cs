@@ -264,7 +264,7 @@ public class GamePanelTests
 	}
 
 	[Fact]
-	public void BestScoreIsKeptAndReportedToGameCenterOnOSX()
+	public void BestScoreAndSoundAreKeptAndScoresReportedToGameCenterOnOSX()
 	{
 		Play.Menu("osx");
 		Menu.thisFistGame = true;
@@ -273,14 +273,17 @@ public class GamePanelTests
 		Host.Run(2);
 		GameMain.mainScore = 120;
 		Menu.allScoreGameCenter = 300;
-		Host.SendToAll("OnApplicationPause");
+		Menu.soundGame = false;
+		Host.SendToAll("OnApplicationQuit");
 		Assert.Equal(120, Menu.bestScore);
 		Assert.True(Play.Logged("Game Center score 300 to allScore"));
 		Assert.True(Play.Logged("Game Center score 120 to topScore"));
 
 		Menu.bestScore = 0;
+		Menu.soundGame = true;
 		Play.Menu("osx", keepSave: true);
 		Assert.Equal(120, Menu.bestScore);
+		Assert.False(Menu.soundGame);
 		Play.NoErrors();
 	}
 }
