@@ -193,7 +193,6 @@ public class GamePanelTests
 	[Fact]
 	public void AFullFieldEndsTheGameWithTheResultPanel()
 	{
-		Menu.bestScore = 0;
 		EndGame();
 		Assert.True(Play.OnScreen("ResultPanel"));
 		Assert.Equal("40", Play.Game.resultScore.text);
