@@ -24,21 +24,21 @@ public static class Player
 		Host.Frame();
 	}
 
-	static Vector3 Screen(float x, float y) { return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)); }
+	static Vector3 ScreenPoint(float x, float y) { return Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)); }
 
 	public static void Tap(float x, float y)
 	{
-		Host.MouseDown(Screen(x, y));
-		Host.MouseUp(Screen(x, y));
+		Host.MouseDown(ScreenPoint(x, y));
+		Host.MouseUp(ScreenPoint(x, y));
 	}
 
 	// Press, move, hold about 1.5 s, release.
 	public static void Drag(float x1, float y1, float x2, float y2)
 	{
-		Host.MouseDown(Screen(x1, y1));
-		Host.MouseMove(Screen(x2, y2));
+		Host.MouseDown(ScreenPoint(x1, y1));
+		Host.MouseMove(ScreenPoint(x2, y2));
 		Host.Run(1.5f);
-		Host.MouseUp(Screen(x2, y2));
+		Host.MouseUp(ScreenPoint(x2, y2));
 	}
 
 	// Runs one command line; false for quit.
