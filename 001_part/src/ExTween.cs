@@ -46,4 +46,17 @@ public abstract class ExTween : MonoBehaviour {
 	
 	// Shows the value at part t of the way from "from" to "to".
 	protected abstract void Apply(float t);
+	
+	// Changes the colours of the object's exSprite or exSpriteFont.
+	protected void SetColors(System.Func<Color, Color> change){
+		exSprite locSprite = GetComponent<exSprite>();
+		if(locSprite != null){
+			locSprite.color = change(locSprite.color);
+		}
+		exSpriteFont locFont = GetComponent<exSpriteFont>();
+		if(locFont != null){
+			locFont.topColor = change(locFont.topColor);
+			locFont.botColor = change(locFont.botColor);
+		}
+	}
 }

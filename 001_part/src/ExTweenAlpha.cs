@@ -10,14 +10,6 @@ public class ExTweenAlpha : ExTween {
 	
 	protected override void Apply(float t){
 		float alpha = Mathf.Lerp(from, to, t);
-		exSprite locSprite = GetComponent<exSprite>();
-		if(locSprite != null){
-			locSprite.color = new Color(locSprite.color.r, locSprite.color.g, locSprite.color.b, alpha);
-		}
-		exSpriteFont locFont = GetComponent<exSpriteFont>();
-		if(locFont != null){
-			locFont.topColor = new Color(locFont.topColor.r, locFont.topColor.g, locFont.topColor.b, alpha);
-			locFont.botColor = new Color(locFont.botColor.r, locFont.botColor.g, locFont.botColor.b, alpha);
-		}
+		SetColors(locColor => new Color(locColor.r, locColor.g, locColor.b, alpha));
 	}
 }

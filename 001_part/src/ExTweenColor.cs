@@ -10,13 +10,6 @@ public class ExTweenColor : ExTween {
 	
 	protected override void Apply(float t){
 		Color locColor = new Color(Mathf.Lerp(from.r, to.r, t), Mathf.Lerp(from.g, to.g, t), Mathf.Lerp(from.b, to.b, t), Mathf.Lerp(from.a, to.a, t));
-		exSprite locSprite = GetComponent<exSprite>();
-		if(locSprite != null){
-			locSprite.color = locColor;
-		}
-		exSpriteFont locFont = GetComponent<exSpriteFont>();
-		if(locFont != null){
-			locFont.topColor = locFont.botColor = locColor;
-		}
+		SetColors(oldColor => locColor);
 	}
 }
