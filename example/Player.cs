@@ -62,10 +62,13 @@ public static class Player
 		return true;
 	}
 
+	// Colour digit and arrow: direction 1 up, 2 down, 3 right, 4 left.
+	static string Mark(int color, int direction) { return color + "?^v><".Substring(direction, 1); }
+
 	static string Cell(BlockClass block)
 	{
 		if (block == null || block.BlockGetColor() == 0) return ". ";
-		return block.BlockGetColor() + "?^v><".Substring(block.BlockGetDirection(), 1);
+		return Mark(block.BlockGetColor(), block.BlockGetDirection());
 	}
 
 	// A tray quarter as its sprite shows it: frame (colour - 1) * 4 + direction.
@@ -74,8 +77,10 @@ public static class Player
 		exSprite sprite = block == null ? null : block.GetExSpriteOnBlock();
 		if (sprite == null || sprite.sprite == null) return ". ";
 		int frame = sprite.sprite.index - 1;
-		return (frame / 4 + 1) + "?^v><".Substring(frame % 4 + 1, 1);
+		return Mark(frame / 4 + 1, frame % 4 + 1);
 	}
+
+	static bool OnScreen(Transform t) { return t.position.x > -1 && t.position.x < 12; }
 
 	static string Place(Transform t) { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", t.position.x, t.position.y); }
 
@@ -111,10 +116,10 @@ public static class Player
 		}
 		text.Append("panels on screen:");
 		foreach (ExTweenPosition panel in Host.All<ExTweenPosition>())
-			if (panel.transform.position.x > -1 && panel.transform.position.x < 12) text.Append(" " + panel.name);
+			if (OnScreen(panel.transform)) text.Append(" " + panel.name);
 		text.Append("\nbuttons:");
 		foreach (Button button in Host.All<Button>())
-			if (button.transform.position.x > -1 && button.transform.position.x < 12)
+			if (OnScreen(button.transform))
 				text.Append(" " + (button.number > 0 ? "" + button.number : button.name) + Place(button.transform) + (button.enabled ? "" : "off"));
 		return text.Append("\n").ToString();
 	}
