@@ -7,11 +7,7 @@ public class GameTests
 	[Fact]
 	public void NewGameBuildsFortyBlocksAndUnlocksDraggingOnceBuilt()
 	{
-		Play.Menu();
-		Menu.thisFistGame = true;
-		Player.Tap(5.53f, -3);
-		Host.Run(1.2f);
-		Assert.Equal("Game", Host.sceneName);
+		Play.NewGame(1.2f);
 		Assert.Equal(40, Play.Filled());
 		Assert.All(GameMain.block.Cast<BlockClass>().Where(b => b.BlockGetColor() != 0), b => Assert.InRange(b.BlockGetDirection(), 1, 4));
 		Assert.All(GameMain.newBlock.Cast<BlockClass>(), b => Assert.InRange(b.BlockGetColor(), 1, 6));
@@ -92,8 +88,7 @@ public class GameTests
 	public void TheAxeClearsCellsWhenBoughtAndOpensTheShopWhenNot()
 	{
 		Play.NewGame();
-		Player.Tap(4.6f, -16);
-		Host.Run(1);
+		Setup.Tap(4.6f, -16);
 		Assert.True(Play.OnScreen("ShopPanel"));
 		Assert.True(Play.Logged("GA view store_page"));
 		Setup.Tap(5.53f, -8);
@@ -265,11 +260,8 @@ public class GamePanelTests
 	[Fact]
 	public void BestScoreAndSoundAreKeptAndScoresReportedToGameCenterOnOSX()
 	{
-		Play.Menu("osx");
-		Menu.thisFistGame = true;
+		Play.NewGame(2, "osx");
 		Menu.bestScore = 10;
-		Player.Tap(5.53f, -3);
-		Host.Run(2);
 		GameMain.mainScore = 120;
 		Menu.allScoreGameCenter = 300;
 		Menu.soundGame = false;

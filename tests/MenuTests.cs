@@ -29,8 +29,7 @@ public class MenuTests
 	public void FirstStartRunsTheTutorialAndThenTheGame()
 	{
 		Play.Menu();
-		Player.Tap(5.53f, -3);
-		Host.Run(1.1f);
+		Setup.Tap(5.53f, -3, 1.1f);
 		Assert.Equal("HowTo", Host.sceneName);
 		Assert.Equal(2, Menu.resumeFromHelp);
 		Host.KeyDown(KeyCode.Escape);
@@ -42,25 +41,17 @@ public class MenuTests
 	[Fact]
 	public void LaterStartsGoToTheGameOrToTheSubMenu()
 	{
-		Play.Menu();
-		Menu.thisFistGame = true;
-		Player.Tap(5.53f, -3);
-		Host.Run(1.1f);
-		Assert.Equal("Game", Host.sceneName);
+		Play.NewGame(1.1f);
 
 		Play.Menu();
 		Menu.thisFistGame = Menu.continueGame = true;
-		Player.Tap(5.53f, -3);
-		Host.Run(1);
+		Setup.Tap(5.53f, -3);
 		Assert.True(Play.OnScreen("GamePanel"));
-		Player.Tap(5.53f, -8);
-		Host.Run(1);
+		Setup.Tap(5.53f, -8);
 		Assert.False(Play.OnScreen("GamePanel"));
 		Assert.Equal("Menu", Host.sceneName);
-		Player.Tap(5.53f, -3);
-		Host.Run(1);
-		Player.Tap(5.53f, -6);
-		Host.Run(1.1f);
+		Setup.Tap(5.53f, -3);
+		Setup.Tap(5.53f, -6, 1.1f);
 		Assert.Equal("Game", Host.sceneName);
 		Assert.False(Menu.continueGame);
 		Play.NoErrors();
@@ -70,8 +61,7 @@ public class MenuTests
 	public void HowToPlayRunsTheTutorialAndReturnsToTheMenu()
 	{
 		Play.Menu();
-		Player.Tap(5.53f, -5);
-		Host.Run(1.1f);
+		Setup.Tap(5.53f, -5, 1.1f);
 		Assert.Equal("HowTo", Host.sceneName);
 		Assert.Equal(1, Menu.resumeFromHelp);
 		Assert.True(Menu.thisFistGame);
@@ -85,19 +75,15 @@ public class MenuTests
 	public void SettingsAndTheOtherPanelOpenAndClose()
 	{
 		Play.Menu();
-		Player.Tap(5.53f, -9);
-		Host.Run(1);
+		Setup.Tap(5.53f, -9);
 		Assert.True(Play.OnScreen("SettingsPanel"));
 		Assert.Equal(0.27f, GameObject.Find("MenuBackground").GetComponent<exSprite>().color.r, 2);
-		Player.Tap(5.53f, -8);
-		Host.Run(1);
+		Setup.Tap(5.53f, -8);
 		Assert.False(Play.OnScreen("SettingsPanel"));
 		Assert.Equal(1, GameObject.Find("MenuBackground").GetComponent<exSprite>().color.r);
-		Player.Tap(5.53f, -7);
-		Host.Run(1);
+		Setup.Tap(5.53f, -7);
 		Assert.True(Play.OnScreen("OtherPanel"));
-		Player.Tap(5.53f, -8);
-		Host.Run(1);
+		Setup.Tap(5.53f, -8);
 		Assert.False(Play.OnScreen("OtherPanel"));
 		Assert.Equal(4, GameObject.Find("SoundManager").GetComponent<AudioSource>().played.Count);
 		Play.NoErrors();

@@ -20,14 +20,13 @@ static class Play
 		Player.Start(Folder, platform);
 	}
 
-	// A new game on a seeded field, past its first scan: dragging is unlocked.
-	public static GameMain NewGame(int seed = 1)
+	// A new game on a seeded field, by default past its first scan: dragging is unlocked.
+	public static GameMain NewGame(float wait = 4, string platform = "android")
 	{
-		Menu();
+		Menu(platform);
 		global::Menu.thisFistGame = true;
-		Random.InitState(seed);
-		Player.Tap(5.53f, -3);
-		Host.Run(4);
+		Random.InitState(1);
+		Setup.Tap(5.53f, -3, wait);
 		Assert.Equal("Game", Host.sceneName);
 		return Game;
 	}
