@@ -177,7 +177,11 @@ public static class Scenes
 		GameObject noFreeSpace = Sprite("NoFreeSpace", 55.6f, 1.8f, -5.5f, 8, 2);
 		Fade(noFreeSpace, 0, 1);
 		game.blockNoFreeSpace = noFreeSpace.transform;
-		game.backField = Sprite("BackField", 55.53f, 2, -5, 13, 21).transform;
+		// In front of the game while a panel is up: GameMain's ray cast and the taps stop at it.
+		GameObject backField = Sprite("BackField", 55.53f, 2, -5, 13, 21);
+		backField.AddComponent<BoxCollider>().size = new Vector3(13, 21, 1);
+		backField.AddComponent<MouseInteractive>();
+		game.backField = backField.transform;
 		GameObject trash = Sprite("Trash", 10.23f, -15.69f, 0.5f, 2, 2);
 		trash.AddComponent<exSpriteAnimation>();
 		game.trashTransform = trash.transform;
@@ -187,7 +191,8 @@ public static class Scenes
 		game.ColorizeObject = new[] { Backdrop("GameBackground") };
 
 		game.instantBlock = new GameObject[6];
-		for (int i = 0; i < 6; i++) game.instantBlock[i] = Piece(string.Empty + i, "InstBlock", 0, 0);
+		// Slot 5 is the waiting piece: only slots 0..4 can be picked up.
+		for (int i = 0; i < 6; i++) game.instantBlock[i] = Piece(string.Empty + i, i < 5 ? "InstBlock" : "Untagged", 0, 0);
 		Axe("6", 4.6f, -16);
 		game.axeCounterGame = Label("AxeCounter", 6, -16.5f);
 		game.scoreText = Label("Score", 5.53f, 1.8f);

@@ -29,7 +29,7 @@ public class GameTests
 	public void ADroppedPieceFillsFourFreeCellsAndTheTrayMovesOn()
 	{
 		Play.NewGame();
-		Play.Clear(0, 3, 0, 3);
+		Play.Clear(0, 3, 0, 5);
 		Setup.Piece(1, 1, 2, 3, 4);
 		int[] slot0 = Enumerable.Range(0, 4).Select(i => GameMain.newBlock[i, 0].BlockGetColor()).ToArray();
 		int[] slot5 = Enumerable.Range(0, 4).Select(i => GameMain.newBlock[i, 5].BlockGetColor()).ToArray();
@@ -44,6 +44,11 @@ public class GameTests
 		Play.Drop(2, 0, 0);
 		Assert.Equal(0, GameMain.block[0, 0].BlockGetColor());
 		Assert.Equal(Play.Slot(2), GameObject.Find("2").transform.position);
+
+		// The waiting piece can't be picked up.
+		Play.Drop(5, 0, 4);
+		Assert.Equal(0, GameMain.block[0, 4].BlockGetColor());
+		Assert.Equal(Play.Slot(5), GameObject.Find("5").transform.position);
 		Play.NoErrors();
 	}
 
@@ -196,6 +201,12 @@ public class GamePanelTests
 		Assert.True(Play.Logged("Screenshot iArrowsSocial.png"));
 		Assert.Equal("False", Setup.SavedLines()[1]);
 		Assert.Equal(40, Menu.bestScore);
+		// Behind the result panel Undo and the tray get nothing.
+		Setup.Tap(10.5f, 1.8f, 2);
+		Player.Drag(Play.Slot(1).x, Play.Slot(1).y, 10.2f, -16);
+		Host.Run(2);
+		Assert.Equal(1, GameMain.block[0, 0].BlockGetColor());
+		Assert.Equal(0, GameMain.trashCounter);
 		Setup.Tap(5.53f, -6, 1.2f);
 		Assert.Equal("Game", Host.sceneName);
 		Assert.Equal(40, Play.Filled());
