@@ -9,6 +9,10 @@ public class GameTests
 	{
 		Play.NewGame(1.2f);
 		Assert.Equal(40, Play.Filled());
+		// A group the layout made is cleared by the first scan, without points.
+		Play.SetCell(0, 0, 1);
+		Play.SetCell(0, 1, 1);
+		Play.SetCell(0, 2, 1);
 		Assert.All(GameMain.block.Cast<BlockClass>().Where(b => b.BlockGetColor() != 0), b => Assert.InRange(b.BlockGetDirection(), 1, 4));
 		Assert.All(GameMain.newBlock.Cast<BlockClass>(), b => Assert.InRange(b.BlockGetColor(), 1, 6));
 		// While the field is built a press on a piece is refused, once built it picks the piece up.
@@ -22,6 +26,9 @@ public class GameTests
 		Host.MouseMove(Camera.main.WorldToScreenPoint(new Vector3(5.5f, -20)));
 		Host.Run(0.5f);
 		Assert.NotEqual(Play.Slot(0), GameObject.Find("0").transform.position);
+		Assert.Equal(0, GameMain.block[0, 1].BlockGetColor());
+		Assert.Equal(0, GameMain.mainScore);
+		Assert.Equal(0, Menu.allScoreGameCenter);
 		Play.NoErrors();
 	}
 
@@ -154,9 +161,11 @@ public class GamePanelTests
 		Assert.True(Menu.soundGame);
 		Setup.Tap(5.53f, -4.5f);
 		Assert.False(Play.OnScreen("PausePanel"));
+		GameMain.mainScore = 90;
 		Host.KeyDown(KeyCode.Escape);
 		Host.Run(1);
 		Assert.True(Play.OnScreen("PausePanel"));
+		Assert.Equal("90", Play.Game.bestScore.text);
 		Host.KeyDown(KeyCode.Escape);
 		Host.Run(1);
 		Assert.False(Play.OnScreen("PausePanel"));

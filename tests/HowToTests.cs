@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -69,8 +70,11 @@ public class HowToTests
 		Assert.False(Menu.soundGame);
 		Assert.Equal(3, GameObject.Find("SoundButton").GetComponent<exSpriteAnimation>().frame);
 		Assert.True(Play.Logged("Google event /Options_menu_help_buttons / /Options_menu_help_buttons / Sound_button"));
+		// Exit at the last balloon, step 20, leaves as well.
+		typeof(HowTo).GetField("gStep", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameObject.Find("HowTo").GetComponent<HowTo>(), 20);
 		Setup.Tap(10.5f, 2.2f, 3.1f);
 		Assert.Equal("Menu", Host.sceneName);
+		Assert.False(Menu.soundGame);
 		Assert.True(Play.Logged("Google page /help_section_1"));
 		Assert.True(Play.Logged("Exit_button"));
 		Play.NoErrors();

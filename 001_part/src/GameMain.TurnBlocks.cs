@@ -18,6 +18,8 @@ public partial class GameMain {
 		}
 		
 		Finder();
+		// Only a new field's first scan goes unscored.
+		firstScore = false;
 		// Finder refills tempBlocks on the next drop, so this call keeps its own list.
 		ArrayList locBlocks = new ArrayList(tempBlocks);
 		foreach(GameObject locBlock in locBlocks){

@@ -188,9 +188,9 @@ public partial class GameMain : MonoBehaviour {
 			if(!endGame){
 				pauseGame = !pauseGame;
 				if(pauseGame){
+					StartCoroutine(MoveMenu(0, true, 0));
 					bestScore.text = string.Empty + Menu.bestScore;
 					bestScore2.text = string.Empty + Menu.bestScore;
-					StartCoroutine(MoveMenu(0, true, 0));
 					ColorizeBackground(true);
 				}else{
 					// With the shop open the shop panel (menu 2) slides back instead of the pause
@@ -271,7 +271,8 @@ public partial class GameMain : MonoBehaviour {
 			}
 		}
 		yield return new WaitForSeconds(1.1f);
-		// Clears any matches the random layout happened to create.
+		// Clears any matches the random layout happened to create, without scoring them.
+		firstScore = true;
 		StartCoroutine(TurnBlocks(1));
 		// From here on a quit or a pause resumes this board instead of starting a new one.
 		Menu.continueGame = true;

@@ -1672,8 +1672,8 @@ public class HowTo : MonoBehaviour {
 	/// <returns>The next scene.</returns>
 	public IEnumerator LoadNextScene() {
 		string nameScene = string.Empty;
-		// Escape from step 20 onward leaves nameScene empty.
-		if(gStep < 20) {
+		// From step 21 ExitFromHowTo is already loading the next scene, so nameScene stays empty.
+		if(gStep < 21) {
 			switch(Menu.resumeFromHelp) {
 			case 1:
 				nameScene = "Menu";

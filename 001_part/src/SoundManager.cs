@@ -9,9 +9,10 @@ public class SoundManager : MonoBehaviour {
 		GetComponent<AudioSource>().mute = !Menu.soundGame;
 	}
 	
-	// Sent as a message by the sound buttons.
+	// Sent as a message by the sound buttons; the setting is saved at once.
 	void SwitchSound(){
 		Menu.soundGame = !Menu.soundGame;
 		GetComponent<AudioSource>().mute = !Menu.soundGame;
+		SaveLoad.BinarySave();
 	}
 }
