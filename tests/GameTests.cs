@@ -157,6 +157,7 @@ public class GamePanelTests
 		Setup.Tap(5.53f, -11);
 		Assert.False(Menu.soundGame);
 		Assert.True(GameObject.Find("SoundManager").GetComponent<AudioSource>().mute);
+		Assert.Equal("False", Setup.SavedLines()[1]);
 		Setup.Tap(5.53f, -11);
 		Assert.True(Menu.soundGame);
 		Setup.Tap(5.53f, -4.5f);

@@ -49,6 +49,8 @@ public class HowtoButtonListener : MonoBehaviour
         // The toggle is sent by message, so a SoundManager object with a SwitchSound receiver must
         // be present in this scene.
         GameObject.Find("SoundManager").GetComponent<SoundManager>().SendMessage("SwitchSound");
+        // Saved at once: the Menu reloads the save when the tutorial leaves for it.
+        SaveLoad.BinarySave();
     }
 
 }

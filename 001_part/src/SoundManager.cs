@@ -9,10 +9,9 @@ public class SoundManager : MonoBehaviour {
 		GetComponent<AudioSource>().mute = !Menu.soundGame;
 	}
 	
-	// Sent as a message by the sound buttons; the setting is saved at once.
+	// Sent as a message by the sound buttons.
 	void SwitchSound(){
 		Menu.soundGame = !Menu.soundGame;
 		GetComponent<AudioSource>().mute = !Menu.soundGame;
-		SaveLoad.BinarySave();
 	}
 }
