@@ -477,13 +477,12 @@ public partial class GameMain : MonoBehaviour {
 		}
 		Transform balloon = Instantiate(cloneBalloon, position, Quaternion.identity) as Transform;
 		balloon.GetComponent <exSpriteAnimation>().SetFrame("Score", ScoreToVector(score));
-		// While paused the balloon is drawn in the dimmed colour right away and is not tracked, so
-		// ColorizeBackground leaves it alone.
+		// While paused the balloon is drawn in the dimmed colour right away; it is tracked either
+		// way, so ColorizeBackground brings it back to white.
 		if(pauseGame){
 			balloon.GetComponent <exSprite>().color = new Color(0.27f, 0.23f, 0.15f, 1);
-		}else{
-			balloonScore.Add(balloon.GetComponent <exSprite>());
 		}
+		balloonScore.Add(balloon.GetComponent <exSprite>());
 		
 		if(multipli > 0){
 			// Multiplier sprite sits 2.4 units to the right and is parented to the score balloon
@@ -493,9 +492,8 @@ public partial class GameMain : MonoBehaviour {
 			balloonm.parent = balloon;
 			if(pauseGame){
 				balloonm.GetComponent <exSprite>().color = new Color(0.27f, 0.23f, 0.15f, 1);
-			}else{
-				balloonScore.Add(balloonm.GetComponent <exSprite>());
 			}
+			balloonScore.Add(balloonm.GetComponent <exSprite>());
 		}
 		
 		// Keeps the balloon on screen: with a multiplier at x 10 it moves to 8.5 so the extra 2.4
@@ -1317,6 +1315,9 @@ public partial class GameMain : MonoBehaviour {
 			}
 			foreach(BlockClass locBlock in newBlock){
 				locBlock.GetExSpriteOnBlock().color = Color.white;
+			}
+			foreach(exSprite balloon in balloonScore){
+				balloon.color = Color.white;
 			}
 			scoreText.botColor = Color.white;
 			scoreText.topColor = Color.white;
