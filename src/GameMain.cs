@@ -353,13 +353,13 @@ public partial class GameMain : MonoBehaviour {
 				}
 			}
 		}
-		foreach (var i in findCells){
+		foreach (int locNumber in findCells){
 			// Reverses the id from CreateField: id 29 with width 12 gives row 2, column 5.
-			int n = (int)i / widthField;	//row
-			int n2 = (int)i - n * widthField;	//column
-			block[n, n2].BlockSetColor(0);
-			block[n, n2].BlockSetDirection(0);
-			tempBlocks.Add(block[n, n2].BlockGetObject());
+			int iPos = locNumber / widthField;	//row
+			int jPos = locNumber - iPos * widthField;	//column
+			block[iPos, jPos].BlockSetColor(0);
+			block[iPos, jPos].BlockSetDirection(0);
+			tempBlocks.Add(block[iPos, jPos].BlockGetObject());
 		}
 	}
 	
@@ -368,50 +368,50 @@ public partial class GameMain : MonoBehaviour {
 	/// straight triple through it), otherwise -1; empty cells never match.
 	/// </summary>
 	public int FindDirect(int i, int j) {
-		int n2 = block[i, j].BlockGetColor();
-		if (n2 == 0){
+		int tempColor = block[i, j].BlockGetColor();
+		if (tempColor == 0){
 			return -1;
 		}
 		
 		if( DetectUp(i) != -1 &&
 			DetectRight(j) != -1 &&
-			block[DetectUp(i), j].BlockGetColor() == n2 && 
-			block[i, DetectRight(j)].BlockGetColor() == n2 ){
+			block[DetectUp(i), j].BlockGetColor() == tempColor && 
+			block[i, DetectRight(j)].BlockGetColor() == tempColor ){
 			return 1;
 		}
 		
 		if( DetectUp(i) != -1 &&
 			DetectDown(i) != -1 &&
-			block[DetectUp(i), j].BlockGetColor() == n2 && 
-			block[DetectDown(i), j].BlockGetColor() == n2 ){
+			block[DetectUp(i), j].BlockGetColor() == tempColor && 
+			block[DetectDown(i), j].BlockGetColor() == tempColor ){
 			return 1;
 		}
 		
 		if( DetectUp(i) != -1 &&
 			DetectLeft(j) != -1 &&
-			block[DetectUp(i), j].BlockGetColor() == n2 && 
-			block[i, DetectLeft(j)].BlockGetColor() == n2 ){
+			block[DetectUp(i), j].BlockGetColor() == tempColor && 
+			block[i, DetectLeft(j)].BlockGetColor() == tempColor ){
 			return 1;
 		}
 		
 		if( DetectRight(j) != -1 &&
 			DetectDown(i) != -1 &&
-			block[i, DetectRight(j)].BlockGetColor() == n2 && 
-			block[DetectDown(i), j].BlockGetColor() == n2 ){
+			block[i, DetectRight(j)].BlockGetColor() == tempColor && 
+			block[DetectDown(i), j].BlockGetColor() == tempColor ){
 			return 1;
 		}
 		
 		if( DetectRight(j) != -1 &&
 			DetectLeft(j) != -1 &&
-			block[i, DetectRight(j)].BlockGetColor() == n2 && 
-			block[i, DetectLeft(j)].BlockGetColor() == n2 ){
+			block[i, DetectRight(j)].BlockGetColor() == tempColor && 
+			block[i, DetectLeft(j)].BlockGetColor() == tempColor ){
 			return 1;
 		}
 		
 		if( DetectDown(i) != -1 &&
 			DetectLeft(j) != -1 &&
-			block[DetectDown(i), j].BlockGetColor() == n2 && 
-			block[i, DetectLeft(j)].BlockGetColor() == n2 ){
+			block[DetectDown(i), j].BlockGetColor() == tempColor && 
+			block[i, DetectLeft(j)].BlockGetColor() == tempColor ){
 			return 1;
 		}
 		
@@ -423,26 +423,26 @@ public partial class GameMain : MonoBehaviour {
 	/// findCells check is what stops cycles.
 	/// </summary>
 	private void DeleteCell(int i, int j, int oldDirection){
-		bool bool1 = false;
-		int n2 = block[i, j].BlockGetColor();
-		foreach (int i2 in findCells) {
-			if (i2 == i * widthField + j) {
-				bool1 = true;
+		bool testExists = false;
+		int tempColor = block[i, j].BlockGetColor();
+		foreach (int locNumber in findCells) {
+			if (locNumber == i * widthField + j) {
+				testExists = true;
 				break;
 			}
 		}
-		if (!bool1) {
+		if (!testExists) {
 			findCells.Add(i * widthField + j);
 			subScore++;
 			// A cell only spreads further when it has at least one same-coloured neighbour.
 			if (FindSelectDirect(i, j) == 1) {
-				if (oldDirection != 1 && DetectUp(i) != -1 && block[DetectUp(i), j].BlockGetColor() == n2)
+				if (oldDirection != 1 && DetectUp(i) != -1 && block[DetectUp(i), j].BlockGetColor() == tempColor)
 					DeleteCell(DetectUp(i), j, 2);
-				if (oldDirection != 2 && DetectDown(i) != -1 && block[DetectDown(i), j].BlockGetColor() == n2)
+				if (oldDirection != 2 && DetectDown(i) != -1 && block[DetectDown(i), j].BlockGetColor() == tempColor)
 					DeleteCell(DetectDown(i), j, 1);
-				if (oldDirection != 3 && DetectLeft(j) != -1	&& block[i, DetectLeft(j)].BlockGetColor() == n2)
+				if (oldDirection != 3 && DetectLeft(j) != -1	&& block[i, DetectLeft(j)].BlockGetColor() == tempColor)
 					DeleteCell(i, DetectLeft(j), 4);
-				if (oldDirection != 4 && DetectRight(j) != -1 && block[i, DetectRight(j)].BlockGetColor() == n2) {
+				if (oldDirection != 4 && DetectRight(j) != -1 && block[i, DetectRight(j)].BlockGetColor() == tempColor) {
 					DeleteCell(i, DetectRight(j), 3);
 				}
 			}
@@ -453,18 +453,18 @@ public partial class GameMain : MonoBehaviour {
 	/// Returns 1 if any of the four neighbours has the same non-zero colour, 0 otherwise.
 	/// </summary>
 	public int FindSelectDirect (int i, int j){
-		int n2 = block[i, j].BlockGetColor();
-		if (n2 == 0) {
+		int tempColor = block[i, j].BlockGetColor();
+		if (tempColor == 0) {
 			return 0;
 		}
-		if (DetectUp(i) != -1 && block[DetectUp(i), j].BlockGetColor() == n2)
+		if (DetectUp(i) != -1 && block[DetectUp(i), j].BlockGetColor() == tempColor)
 			return 1;
-		if (DetectDown(i) != -1 && block[DetectDown(i), j].BlockGetColor() == n2)
+		if (DetectDown(i) != -1 && block[DetectDown(i), j].BlockGetColor() == tempColor)
 			return 1;
-		if (DetectLeft(j) != -1 && block[i, DetectLeft(j)].BlockGetColor() == n2) {
+		if (DetectLeft(j) != -1 && block[i, DetectLeft(j)].BlockGetColor() == tempColor) {
 			return 1;
 		}
-		if (DetectRight(j) != -1 && block[i, DetectRight(j)].BlockGetColor() == n2) {
+		if (DetectRight(j) != -1 && block[i, DetectRight(j)].BlockGetColor() == tempColor) {
 			return 1;
 		}
 		return 0;
@@ -946,7 +946,7 @@ public partial class GameMain : MonoBehaviour {
 	/// <summary>
 	/// Dims the dragged piece to 0.5 over a blocked 2 × 2 spot and over the trash, and brings it
 	/// back to 1 when the spot is free. Alpha is compared exactly, so only the two values set by
-	/// func1 can match.
+	/// SetInstantBlockAlpha can match.
 	/// </summary>
 	private IEnumerator AlphaDontReplace(Transform locBlock, int number){
 		while(dragBlock){
@@ -956,26 +956,26 @@ public partial class GameMain : MonoBehaviour {
 				if(newBlock[0, number].GetExSpriteOnBlock().color.a == 1){
 					if(block[yPos, xPos].BlockGetColor() != 0  || block[yPos+1, xPos].BlockGetColor() != 0 || 
 					block[yPos, xPos+1].BlockGetColor() != 0 || block[yPos+1, xPos+1].BlockGetColor() != 0){
-						func1(number, 0.5f);
+						SetInstantBlockAlpha(number, 0.5f);
 					}
 				}else 
 					if(newBlock[0, number].GetExSpriteOnBlock().color.a == 0.5f && block[yPos, xPos].BlockGetColor() == 0 && 
 					block[yPos+1, xPos].BlockGetColor() == 0 && block[yPos, xPos+1].BlockGetColor() == 0 &&
 					block[yPos+1, xPos+1].BlockGetColor() == 0){
-						func1(number, 1.0f);
+						SetInstantBlockAlpha(number, 1.0f);
 					}
 			}else if(xPos == 10 && yPos == 15){
-				func1(number, 0.5f);
+				SetInstantBlockAlpha(number, 0.5f);
 			}else if(newBlock[0, number].GetExSpriteOnBlock().color.a == 0.5f){
-				func1(number, 1.0f);
+				SetInstantBlockAlpha(number, 1.0f);
 			}
 		yield return new WaitForSeconds(0.06f);
 		}
 		// Full opacity is restored once the drag ends, whatever the last state was.
-		func1(number, 1.0f);
+		SetInstantBlockAlpha(number, 1.0f);
 	}
 	
-	private void func1(int number, float alpha){
+	private void SetInstantBlockAlpha(int number, float alpha){
 		if(newBlock[0, number] != null) 
 			newBlock[0, number].GetExSpriteOnBlock().color = new Color(1, 1, 1, alpha);
 		if(newBlock[1, number] != null) 
@@ -1152,8 +1152,8 @@ public partial class GameMain : MonoBehaviour {
 		EditTXTFile(4);
 	}
 	
-	private void EditTXTFile(int dew){
-		switch(dew){
+	private void EditTXTFile(int action){
+		switch(action){
 			case 2: //new
 				Menu.continueGame = false;
 				trashCounter = 0;
