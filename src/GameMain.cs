@@ -158,8 +158,7 @@ public partial class GameMain : MonoBehaviour {
 		scoreText.text = "" + mainScore;
 		trashTransform.GetComponent <exSpriteAnimation>().SetFrame("Trash", trashCounter);
 		if(MenuButtonListener.gameCenterOn){
-			GameCenterWork _script = transform.GetComponent(typeof(GameCenterWork)) as GameCenterWork;
-			_script.enabled = true;
+			GetComponent<GameCenterWork>().enabled = true;
 		}
 		StartCoroutine(StartingGame());
 		
@@ -765,7 +764,7 @@ public partial class GameMain : MonoBehaviour {
 		if(number == 6){
 			thisPlace.GetComponent <exSprite>().color = new Color(1, 0, 0, 1);
 		}else{
-			thisPlace.GetComponent <exSprite>().color = new Color(1, 1, 1, 1);
+			thisPlace.GetComponent <exSprite>().color = Color.white;
 		}
 		
 		// dragBlock is cleared by MouseInput when the button is released, which ends the loop.

@@ -39,7 +39,7 @@ public class cameraScript : MonoBehaviour {
 		// footerRatio about 0.586 and scaleRatio about 0.96.
 		float scaleRatio = realRatio / footerRatio;
 		
-		Camera camera = GetComponent(typeof(Camera)) as Camera;
+		Camera camera = GetComponent<Camera>();
 		
 		Rect rect = new Rect();
 		
